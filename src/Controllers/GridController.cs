@@ -36,7 +36,7 @@ namespace TelerikSpike.Controllers
             {
                 var all = ProductRepository.All();
 
-                var first = all.First();
+                var first = all.First(x => x.Id == product.Id);
                 first.Quantity = product.Quantity;
                 first.Name = product.Name;
                 first.Price = product.Price;
@@ -63,6 +63,7 @@ namespace TelerikSpike.Controllers
         [GridAction]
         public ActionResult DeleteProduct(Guid id)
         {
+            ProductRepository.Remove(id);
             return View(new GridModel(ProductRepository.All()));
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TelerikSpike.Models;
 
 namespace TelerikSpike.Repositories
@@ -47,7 +48,7 @@ namespace TelerikSpike.Repositories
                                           Quantity = i,
                                           Price = i,
                                           Category = _categories[i],
-                                          CategoryId = CustomGuid(i),
+                                          CategoryId = _categories[i].Id,
                                           IsHotDeal = true
                                       }
                         );
@@ -114,10 +115,14 @@ namespace TelerikSpike.Repositories
 
         public static void Add(Product prod)
         {
-            if (_products != null)
-            {
-                _products.Add(prod);
-            }
+            All();
+            _products.Add(prod);
+        }
+
+        public static void Remove(Guid id)
+        {
+            All();
+            _products.Remove(_products.FirstOrDefault(x => x.Id == id));
         }
     }
 }

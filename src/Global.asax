@@ -1,0 +1,1 @@
+<%@ Application Inherits="TelerikSpike.MvcApplication" Language="C#" %>
