@@ -71,6 +71,7 @@ namespace TelerikSpike.Tests
         public decimal Price;
         public int Quantity;
         public DateTime? AvailableFrom;
+        public DateTime? AvailableTo;
         public Guid CategoryId;
         public Row Category;
     }

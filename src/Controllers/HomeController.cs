@@ -9,6 +9,7 @@ namespace TelerikSpike.Controllers
         public ActionResult Index()
         {
             ViewBag.Message = "Welcome to ASP.NET MVC!";
+            PopulateCategories();
 
             return View();
         }

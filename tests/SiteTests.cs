@@ -2,15 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace TelerikSpike.Tests
 {
-    public class GridTests : IClassFixture<Site>
+    public class SiteTests : IClassFixture<Site>
     {
         readonly Site _site;
 
-        public GridTests(Site site)
+        public SiteTests(Site site)
         {
             _site = site;
         }
@@ -23,6 +24,39 @@ namespace TelerikSpike.Tests
         IEnumerable<object> Categories(string form)
         {
             return _site.Post<List<Dictionary<string, object>>>("Grid/LoadCategories", form).Select(x => x["Text"]);
+        }
+
+        [Fact]
+        public void HomePageShowsTheMessageAndTheProductForm()
+        {
+            var page = _site.Client.GetStringAsync("Home/Index").Result;
+
+            Assert.Contains("Welcome to ASP.NET MVC!", page);
+            Assert.Contains("href=\"/Home/About\"", page);
+            Assert.Contains("action=\"/Grid/CreateProduct\"", page);
+            Assert.Contains("Really Hot hot hot Deal", page);
+            Assert.Contains("name=\"AvailableFrom\" type=\"date\"", page);
+            Assert.Contains("name=\"AvailableTo\" type=\"date\"", page);
+            Assert.Matches("<select[^>]*><option[^>]*>Category1<", page);
+            Assert.Equal(1000, Regex.Matches(page, "<option").Count);
+        }
+
+        [Fact]
+        public void AboutPageAnswers()
+        {
+            Assert.Contains("<h2>About</h2>", _site.Client.GetStringAsync("Home/About").Result);
+        }
+
+        [Fact]
+        public void HomeFormCreatesAProductWithItsDatesAndCategory()
+        {
+            var form = "Name=Form&Price=2.50&Quantity=4&IsHotDeal=true&IsHotDeal=false&AvailableFrom=2026-12-01&AvailableTo=2026-12-31&CategoryId=00000005-0002-0003-0001-020304050607";
+
+            var product = Named(_site.Post<Answer>("Grid/CreateProduct", form), "Form");
+
+            Assert.Equal(new DateTime(2026, 12, 1), product.AvailableFrom.Value.ToLocalTime());
+            Assert.Equal(new DateTime(2026, 12, 31), product.AvailableTo.Value.ToLocalTime());
+            Assert.Equal(new Guid("00000005-0002-0003-0001-020304050607"), product.CategoryId);
         }
 
         [Fact]
@@ -48,17 +82,6 @@ namespace TelerikSpike.Tests
         {
             Assert.Equal(Enumerable.Range(1, 100).Select(i => "Category" + i), Categories(""));
             Assert.Equal(HttpStatusCode.InternalServerError, _site.Client.GetAsync("Grid/LoadCategories").Result.StatusCode);
-        }
-
-        [Fact]
-        public void CreateProductAddsOnlyAValidProduct()
-        {
-            var total = _site.Post<Answer>("Grid/LoadProducts").Total;
-
-            var created = _site.Post<Answer>("Grid/CreateProduct", "Name=Created&Price=5&Quantity=3&AvailableFrom=2026-12-01");
-            Assert.Equal(total + 1, created.Total);
-            Assert.Equal(new DateTime(2026, 12, 1), Named(created, "Created").AvailableFrom.Value.ToLocalTime());
-            Assert.Equal(total + 1, _site.Post<Answer>("Grid/CreateProduct", "Name=&Price=5&Quantity=3").Total);
         }
 
         [Fact]
@@ -94,6 +117,7 @@ namespace TelerikSpike.Tests
         }
     }
 
+    // A site of its own, whose first request creates a product before anything has listed them.
     public class FirstRequestTests : IClassFixture<Site>
     {
         readonly Site _site;
@@ -104,12 +128,13 @@ namespace TelerikSpike.Tests
         }
 
         [Fact]
-        public void CreateProductKeepsAProductCreatedBeforeAnyListing()
+        public void CreateProductAddsAValidProductOnly()
         {
-            var answer = _site.Post<Answer>("Grid/CreateProduct", "Name=First&Price=1&Quantity=1");
+            var created = _site.Post<Answer>("Grid/CreateProduct", "Name=First&Price=1&Quantity=1&AvailableFrom=2026-12-01");
+            Assert.Equal(101, created.Total);
+            Assert.Contains(created.Data, x => x.Name == "First");
 
-            Assert.Equal(101, answer.Total);
-            Assert.Contains(answer.Data, x => x.Name == "First");
+            Assert.Equal(101, _site.Post<Answer>("Grid/CreateProduct", "Name=&Price=1&Quantity=1").Total);
         }
     }
 }
