@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using TelerikSpike.Models;
 
 namespace TelerikSpike.Repositories
@@ -29,9 +30,11 @@ namespace TelerikSpike.Repositories
         static IList<Product> _products;
 
         /// <summary>
-        /// Builds the 100 products on first call and returns the same list afterwards. For i = 0,
-        /// AvailableFrom is 100 days ago and AvailableTo is today.
+        /// Builds the 100 products on first call and returns a copy of the same list afterwards, so
+        /// that requests can read it while another adds or removes. For i = 0, AvailableFrom is 100
+        /// days ago and AvailableTo is today.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static IEnumerable<Product> All()
         {
             if (_products == null)
@@ -55,7 +58,7 @@ namespace TelerikSpike.Repositories
                 }
             }
 
-            return _products;
+            return _products.ToList();
         }
 
         /// <summary>
@@ -113,12 +116,14 @@ namespace TelerikSpike.Repositories
             return builder.ToString();
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void Add(Product prod)
         {
             All();
             _products.Add(prod);
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void Remove(Guid id)
         {
             All();
